@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class CollisionDetector : MonoBehaviour
+{
+    private bool moveUp;
+    private GameObject upCommingObject;
+
+    /// <summary>
+    /// Stay fires on every physics step while inside, so the target is kept up to date.
+    /// </summary>
+    private void OnTriggerStay(Collider other)
+    {
+        if (other.gameObject.name == "UpComing")
+        {
+            upCommingObject = other.gameObject;
+            moveUp = true;
+        }
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.name == "UpComing")
+        {
+            upCommingObject = null;
+            moveUp = false;
+        }
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+        if (moveUp)
+            if (upCommingObject)
+            {
+                // The object rises at 10 units per second, and only while its local Y is 8 or
+                // more.
+                if (upCommingObject.transform.localPosition.y < 8f)
+                    return;
+                upCommingObject.transform.Translate(Vector3.up * 10 * Time.deltaTime);
+            }
+    }
+}
