@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// The axis states are -1, 0 or 1 and are set from outside. FixedUpdate applies them on every
