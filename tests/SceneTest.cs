@@ -1,0 +1,118 @@
+using com.ootii.Cameras;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds the objects a scene holds and wires them as the scene does. Level builds what every level
+/// holds: the game manager and its panels, the briefing, the progress bar, the HUD and the cameras.
+/// </summary>
+public abstract class SceneTest
+{
+    protected GameManager GM;
+    protected MissionAI Mission;
+    protected ProgressBar PB;
+    protected bl_Hud Hud;
+    protected bl_HudManager HudManager;
+    protected CameraController Camera;
+    protected GameObject MainCamera;
+
+    protected SceneTest()
+    {
+        Host.Reset();
+    }
+
+    protected void Level(int level, int taskToDo = 1)
+    {
+        Preferences.Instance.Level = level;
+        GM = Add<GameManager>("GameManager");
+        GM.blinkScreen = Obj("Blink", active: false);
+        GM.gameOverPanel = Obj("Game over panel", active: false);
+        GM.levelCompletePanel = Obj("Level complete panel", active: false);
+        Mission = Add<MissionAI>("MissionAI");
+        Mission.taskToDo = taskToDo;
+        Mission.missionPanel = Obj("Mission panel", active: false);
+        Mission.panelChild = Obj("Panel", Mission.missionPanel);
+        Mission.panelChild.transform.localPosition = new Vector3(0, 1601, 0);
+        Mission.txtStory = Add<Text>("Story");
+        Mission.levelStory = "Deliver the milk";
+        PB = Add<ProgressBar>("ProgressBar");
+        PB.progressBar = Obj("Bar", active: false);
+        PB.progressCount = Add<Text>("Count");
+        PB.fillImage = Add<Image>("Fill");
+        PB.zalrefenCredits = Obj("Credits", active: false);
+        PB.allControls = Obj("All controls");
+        PB.craneConstrols = Obj("Crane controls");
+        Hud = Add<bl_Hud>("HUD");
+        HudManager = Add<bl_HudManager>("HUD manager");
+        MainCamera = Obj("Main Camera");
+        MainCamera.tag = "MainCamera";
+        Camera = Add<CameraController>("Camera rig");
+    }
+
+    protected static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = "Untagged")
+    {
+        var obj = new GameObject(name) { tag = tag };
+        obj.transform.parent = parent ? parent.transform : null;
+        obj.SetActive(active);
+        return obj;
+    }
+
+    protected static T Add<T>(string name, GameObject parent = null) where T : Component, new() =>
+        Obj(name, parent).AddComponent<T>();
+
+    /// <summary>A drivable vehicle: a car controller and a rigidbody.</summary>
+    protected static GameObject Vehicle(string name, bool active = true)
+    {
+        var vehicle = Obj(name, active: active);
+        vehicle.AddComponent<RCC_CarControllerV3>();
+        vehicle.AddComponent<Rigidbody>();
+        return vehicle;
+    }
+
+    /// <summary>An object with a collider, that physics would report in a contact.</summary>
+    protected static GameObject Solid(string name, string tag = "Untagged", GameObject parent = null)
+    {
+        var obj = Obj(name, parent, tag: tag);
+        obj.AddComponent<BoxCollider>();
+        return obj;
+    }
+
+    protected static void Enter(GameObject who, GameObject other) =>
+        who.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+
+    protected static void Bump(GameObject who, GameObject other) =>
+        who.SendMessage("OnCollisionEnter", new Collision(other));
+
+    protected static Transform Point(float x, float y, float z, float turn = 0)
+    {
+        var point = new GameObject("Point").transform;
+        point.position = new Vector3(x, y, z);
+        point.eulerAngles = new Vector3(0, turn, 0);
+        return point;
+    }
+
+    protected static void Near(float expected, float actual, float tolerance = 0.01f) =>
+        Assert.InRange(actual, expected - tolerance, expected + tolerance);
+
+    protected static void At(Transform expected, GameObject obj)
+    {
+        Assert.True(Vector3.Distance(expected.position, obj.transform.position) < 0.01f);
+        Near(expected.eulerAngles.y, obj.transform.eulerAngles.y);
+    }
+
+    protected void AssertPaused(GameObject panel)
+    {
+        Assert.True(panel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(AudioListener.pause);
+    }
+
+    protected void AssertStory(string story)
+    {
+        Assert.Equal(story, Mission.txtStory.text);
+        Assert.True(Mission.missionPanel.activeSelf);
+    }
+}
