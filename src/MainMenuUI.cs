@@ -39,6 +39,16 @@ public class MainMenuUI : MonoBehaviour
         panelLevel.SetActive(true);
     }
 
+    /// <summary>
+    /// For the level panel's buttons: scene N of the build is level N.
+    /// </summary>
+    public void btn_Level(int level)
+    {
+        PlaySound();
+        Preferences.Instance.Level = level;
+        SceneManager.LoadScene(level);
+    }
+
     public void btn_RemoveAds()
     {
         PlaySound();
