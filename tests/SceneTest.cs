@@ -72,6 +72,27 @@ public abstract class SceneTest
         return vehicle;
     }
 
+    /// <summary>A mobile crane wired as its scene wires it: the parts turn about their own axes, and
+    /// the extending parts, turned a quarter, slide along their parent's x.</summary>
+    protected static MobileTowerCrane MobileCrane()
+    {
+        var crane = Vehicle("Mobile crane").AddComponent<MobileTowerCrane>();
+        crane.body = Obj("Body", crane.gameObject).transform;
+        crane.lBow = Obj("Boom", crane.body.gameObject).transform;
+        (crane.minBody, crane.maxBody, crane.minLBow, crane.maxLBow) = (-30, 30, -10, 40);
+        crane.audioSource = crane.gameObject.AddComponent<AudioSource>();
+        crane.operatingControls = Obj("Operating controls");
+        crane.extendPart1 = Obj("Extend 1", crane.lBow.gameObject);
+        crane.extendPart2 = Obj("Extend 2", crane.lBow.gameObject);
+        crane.extendPart1.transform.localEulerAngles = crane.extendPart2.transform.localEulerAngles = new Vector3(0, 270, 0);
+        crane.rope = Obj("Rope", crane.extendPart1);
+        crane.rope.transform.localScale = new Vector3(1, 0.005611429f, 1);
+        crane.hook = Obj("Hook");
+        crane.followPoint = Obj("Follow point", crane.extendPart1).transform;
+        crane.followPoint.localPosition = new Vector3(0, -5, 2);
+        return crane;
+    }
+
     /// <summary>An object with a collider, that physics would report in a contact.</summary>
     protected static GameObject Solid(string name, string tag = "Untagged", GameObject parent = null)
     {
