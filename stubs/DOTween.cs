@@ -54,7 +54,7 @@ namespace DG.Tweening
                     continue;
                 }
                 tween.elapsed += deltaTime;
-                var done = tween.duration > 0 ? Math.Min(1, tween.elapsed / tween.duration) : 1;
+                var done = tween.elapsed + 1e-5f >= tween.duration ? 1 : tween.elapsed / tween.duration;
                 tween.apply(done);
                 tween.onUpdate?.Invoke();
                 if (done < 1)
