@@ -118,9 +118,12 @@ public abstract class SceneTest
     protected static void Near(float expected, float actual, float tolerance = 0.01f) =>
         Assert.InRange(actual, expected - tolerance, expected + tolerance);
 
+    protected static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
+
     protected static void At(Transform expected, GameObject obj)
     {
-        Assert.True(Vector3.Distance(expected.position, obj.transform.position) < 0.01f);
+        Near(expected.position, obj.transform.position);
         Near(expected.eulerAngles.y, obj.transform.eulerAngles.y);
     }
 
