@@ -37,15 +37,9 @@ public class LevelTests : SceneTest
         character.pickObejctParent = Obj("Forage stack");
         character.foragePosition = Obj("Carry point", farmer).transform;
         character.foragePosition.localPosition = new Vector3(0, 1, 1);
-        foreach (var name in new[] { "Left", "Right" })
-        {
-            var hand = Obj(name + " hand", farmer);
-            var (init, final, hold) = (Point(0, 1, 0), Point(0, 0.2f, 0.5f), Point(0, 1, 0.8f));
-            if (name == "Left")
-                (character.leftHandPoint, character.leftInit, character.leftFinal, character.leftHold) = (hand, init, final, hold);
-            else
-                (character.rightHandPoint, character.rightInit, character.rightFinal, character.rightHold) = (hand, init, final, hold);
-        }
+        (character.leftHandPoint, character.rightHandPoint) = (Obj("Left hand", farmer), Obj("Right hand", farmer));
+        (character.leftInit, character.rightInit, character.leftFinal, character.rightFinal, character.leftHold, character.rightHold) =
+            (Point(-1, 1, 0), Point(1, 1, 0), Point(-1, 0, 1), Point(1, 0, 1), Point(-1, 1, 1), Point(1, 1, 1));
         return character;
     }
 
