@@ -60,7 +60,7 @@ namespace UnityEngine
             Time.time = (float)scaledTime;
             var behaviours = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
-            foreach (var b in behaviours.Where(b => !b.started && b.enabled && b.gameObject.activeInHierarchy))
+            foreach (var b in behaviours.Where(b => !b.started && Live(b)))
             {
                 b.started = true;
                 Call(b, "Start");
@@ -94,9 +94,13 @@ namespace UnityEngine
         static void Send(List<MonoBehaviour> behaviours, string method)
         {
             foreach (var b in behaviours)
-                if (b && b.started && b.enabled && b.gameObject.activeInHierarchy)
+                if (b.started && Live(b))
                     Call(b, method);
         }
+
+        /// <summary>A behaviour gets its messages while it is enabled on an object active in the
+        /// hierarchy, and not destroyed.</summary>
+        static bool Live(MonoBehaviour b) => b && b.enabled && b.gameObject.activeInHierarchy;
 
         internal static void Call(MonoBehaviour behaviour, string method, object argument = null)
         {
