@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +20,7 @@ public class MillkCarrier : MonoBehaviour {
     int count;
 
     GameObject character;
+    Queue<GameObject> previousCharacters = new Queue<GameObject>();
     void OnTriggerEnter (Collider other)
     {
 		if(other.gameObject.tag == "Destination")
@@ -109,13 +111,13 @@ public class MillkCarrier : MonoBehaviour {
         GetComponent<Rigidbody>().drag = 0.1f;
         FindObjectOfType<MissionAI>().txtStory.text = "Drive to the next point";
         FindObjectOfType<MissionAI>().ShowBriefening();
+        previousCharacters.Enqueue(character);
         Invoke("HidePreviousCharacter", 10f);
     }
 
     void HidePreviousCharacter()
     {
-        Destroy(character);
-        character = null;
+        Destroy(previousCharacters.Dequeue());
     }
 
 	

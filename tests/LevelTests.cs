@@ -206,12 +206,13 @@ public class LevelTests : SceneTest
         }
         carrier.positions[1].SetActive(false);
         var drag = carrier.GetComponent<Rigidbody>();
+        var characters = new GameObject[2];
         Host.Run(0.02f);
 
         for (var i = 0; i < 2; i++)
         {
             var stop = carrier.positions[i];
-            var character = stop.transform.GetChild(1).gameObject;
+            var character = characters[i] = stop.transform.GetChild(1).gameObject;
             stop.SetActive(true);
             Enter(carrier.gameObject, stop);
             Assert.Equal(100, drag.drag);
@@ -226,9 +227,14 @@ public class LevelTests : SceneTest
             Assert.Equal(0.1f, drag.drag);
             AssertStory("Drive to the next point");
             Assert.True(character);
-            Host.Run(10);
-            Assert.True(character == null);
         }
+        // The second stop is reached within 10 s of leaving the first: each character still goes
+        // 10 s after its own stop.
+        Host.Run(4);
+        Assert.True(characters[0] == null);
+        Assert.True(characters[1]);
+        Host.Run(6);
+        Assert.True(characters[1] == null);
         Assert.Equal("66%", PB.progressCount.text);
     }
 
