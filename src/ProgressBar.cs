@@ -40,8 +40,7 @@ public class ProgressBar : MonoBehaviour
         fillImage.DOFillAmount(percentage / 100, 2f).OnUpdate(() => 
         {
             progressCount.text = ((int)(fillImage.fillAmount * 100)) + "%";
-            // This check runs on every tween update, so the calls in it can fire several times in
-            // one fill.
+            // This check runs on every tween update; level complete is scheduled only once.
             if (percentage >= completeValue)
             {
                 if (Preferences.Instance.Level == 10)
@@ -50,7 +49,7 @@ public class ProgressBar : MonoBehaviour
                     allControls.SetActive(false);
                     craneConstrols.SetActive(false);
                 }
-                else
+                else if (!IsInvoking("WaitInComplete"))
                 {
                     Invoke("WaitInComplete", 2f);
                 }

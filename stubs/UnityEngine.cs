@@ -90,6 +90,7 @@ namespace UnityEngine
         internal bool started;
 
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Host.scaledTime + time));
+        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
         public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public static void print(object message) => Console.WriteLine(message);
     }

@@ -59,6 +59,10 @@ public class LevelTests : SceneTest
         Host.Run(0.2f);
         Assert.Equal("100%", PB.progressCount.text);
         AssertPaused(GM.levelCompletePanel);
+        GM.levelCompletePanel.SetActive(false);
+        Time.timeScale = 1;
+        Host.Run(2.5f);
+        Assert.False(GM.levelCompletePanel.activeSelf);
     }
 
     [Fact]
