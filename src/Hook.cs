@@ -59,20 +59,22 @@ public class Hook : MonoBehaviour
                 // tempPos is read at once, before the deferred Destroy removes the marker and its
                 // child.
                 Destroy(other.gameObject);
+                GameObject placedObject = placingObject;
                 placingObject.transform.DOMove(tempPos.transform.position, 1f);
                 placingObject.transform.DOScale(1, 1);
                 placingObject.transform.DORotate(tempPos.transform.rotation.eulerAngles, 1).OnComplete(() =>
                 {
                     // The collider comes back only after the 1 s rotate ends.
-                    placingObject.GetComponent<BoxCollider>().enabled = true;
-                    placingObject = null;
+                    placedObject.GetComponent<BoxCollider>().enabled = true;
                     count++;
                 });
 
                 GameObject.FindObjectOfType<ProgressBar>().Progress(100);
 
-                // isPick clears at once, while the placing tweens are still running.
+                // The hook lets go at once, while the placing tweens are still running on
+                // placedObject, so a new load can be picked.
                 isPick = false;
+                placingObject = null;
             }
         }
 

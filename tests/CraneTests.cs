@@ -171,7 +171,7 @@ public class CraneTests : SceneTest
     [Fact]
     public void HookPicksALoadAndPlacesItOnAMarker()
     {
-        Level(5, taskToDo: 2);
+        Level(5, taskToDo: 4);
         var hook = CraneHook();
         hook.transform.position = new Vector3(3, 10, 3);
         Host.Run(0.02f);
@@ -199,11 +199,21 @@ public class CraneTests : SceneTest
         target.eulerAngles = new Vector3(0, 90, 0);
         Enter(hook.gameObject, marker);
         Assert.Null(load.transform.parent);
-        Host.Run(1.1f);
+        Host.Run(0.5f);
+        Enter(hook.gameObject, second);
+        Assert.Equal(hook.transform, second.transform.parent);
+        Host.Run(0.6f);
         Assert.True(marker == null);
         At(target, load);
         Near(1, load.transform.localScale.y);
         Assert.True(load.GetComponent<BoxCollider>().enabled);
+        Assert.False(second.GetComponent<BoxCollider>().enabled);
+        var secondMarker = Solid("Position");
+        Obj("Target", secondMarker).transform.position = new Vector3(-10, 0, 5);
+        Enter(hook.gameObject, secondMarker);
+        Host.Run(1.1f);
+        Near(new Vector3(-10, 0, 5), second.transform.position);
+        Assert.True(second.GetComponent<BoxCollider>().enabled);
         Host.Run(1);
         Assert.Equal("50%", PB.progressCount.text);
 
