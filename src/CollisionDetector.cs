@@ -32,9 +32,8 @@ public class CollisionDetector : MonoBehaviour
         if (moveUp)
             if (upCommingObject)
             {
-                // The object rises at 10 units per second, and only while its local Y is 8 or
-                // more.
-                if (upCommingObject.transform.localPosition.y < 8f)
+                // The object rises at 10 units per second while its local Y is below 8.
+                if (upCommingObject.transform.localPosition.y >= 8f)
                     return;
                 upCommingObject.transform.Translate(Vector3.up * 10 * Time.deltaTime);
             }

@@ -105,21 +105,24 @@ public class EffectTests : SceneTest
     }
 
     [Fact]
-    public void DetectorRaisesAnUpcomingObjectWhileItIsInside()
+    public void DetectorRaisesAnUpcomingObjectToHeight8WhileItIsInside()
     {
         var detector = Add<CollisionDetector>("Detector");
-        var upcoming = Solid("UpComing");
-        upcoming.transform.localPosition = new Vector3(0, 8, 0);
+        var high = Solid("UpComing");
+        high.transform.localPosition = new Vector3(0, 8, 0);
         var low = Solid("UpComing");
-        low.transform.localPosition = new Vector3(0, 7, 0);
+        low.transform.localPosition = new Vector3(0, 5, 0);
+        detector.gameObject.SendMessage("OnTriggerStay", high.GetComponent<Collider>());
+        Host.Run(0.5f);
+        Near(8, high.transform.localPosition.y);
+        detector.gameObject.SendMessage("OnTriggerStay", low.GetComponent<Collider>());
+        Host.Run(0.2f);
+        Near(7, low.transform.localPosition.y);
+        detector.gameObject.SendMessage("OnTriggerExit", low.GetComponent<Collider>());
+        Host.Run(0.2f);
+        Near(7, low.transform.localPosition.y);
         detector.gameObject.SendMessage("OnTriggerStay", low.GetComponent<Collider>());
         Host.Run(0.5f);
-        Near(7, low.transform.localPosition.y);
-        detector.gameObject.SendMessage("OnTriggerStay", upcoming.GetComponent<Collider>());
-        Host.Run(0.5f);
-        Near(13, upcoming.transform.localPosition.y);
-        detector.gameObject.SendMessage("OnTriggerExit", upcoming.GetComponent<Collider>());
-        Host.Run(0.5f);
-        Near(13, upcoming.transform.localPosition.y);
+        Assert.InRange(low.transform.localPosition.y, 8, 8.2f);
     }
 }
