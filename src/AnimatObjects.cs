@@ -23,15 +23,15 @@ public class AnimatObjects : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
+        this.xValue = GetComponent<Transform>().localScale.x;
+        this.zValue = GetComponent<Transform>().localScale.z;
+        this.yValue = GetComponent<Transform>().localScale.y;
         if (blinking)
             BlinkingObject();
         if (animatPointingArea)
             PointingArea();
         if (animatUpDown)
             AnimateUpDown();
-        this.xValue = GetComponent<Transform>().localScale.x;
-        this.zValue = GetComponent<Transform>().localScale.z;
-        this.yValue = GetComponent<Transform>().localScale.y;
         // blinkObject is read only inside tween callbacks, which run after Start, so setting it
         // last still works.
         blinkObject = GetComponent<MeshRenderer>();

@@ -35,7 +35,7 @@ public class MissionAI : MonoBehaviour {
         // Runs only when a camera object is assigned, since several fields here are optional per
         // level.
         if(otiCamera)
-            otiCamera.transform.rotation = new Quaternion(0, 90, 0, 0);
+            otiCamera.transform.rotation = Quaternion.Euler(0, 90, 0);
 
         if(player)
         {
