@@ -209,10 +209,11 @@ public class CraneTests : SceneTest
         Assert.True(load.GetComponent<BoxCollider>().enabled);
         Assert.False(second.GetComponent<BoxCollider>().enabled);
         var secondMarker = Solid("Position");
-        Obj("Target", secondMarker).transform.position = new Vector3(-10, 0, 5);
+        var secondTarget = Obj("Target", secondMarker).transform;
+        secondTarget.position = new Vector3(-10, 0, 5);
         Enter(hook.gameObject, secondMarker);
         Host.Run(1.1f);
-        Near(new Vector3(-10, 0, 5), second.transform.position);
+        At(secondTarget, second);
         Assert.True(second.GetComponent<BoxCollider>().enabled);
         Host.Run(1);
         Assert.Equal("50%", PB.progressCount.text);
