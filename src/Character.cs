@@ -12,7 +12,7 @@ public class Character : MonoBehaviour
     public GameObject hideObject;
     public GameObject pickObejctParent;
 
-    private GameObject activeObejct;
+    private GameObject activeObject;
     private bool picked;
     private Transform foragePlacePos;
     private int count;
@@ -57,7 +57,7 @@ public class Character : MonoBehaviour
             // being removed.
             other.gameObject.GetComponent<BoxCollider>().enabled = false;
             GameObject.FindObjectOfType<GameManager>().BlinkingScreen();
-            activeObejct = other.gameObject.transform.GetChild(0).gameObject;
+            activeObject = other.gameObject.transform.GetChild(0).gameObject;
             Invoke("SwitchNow", 1.5f);
         }
 
@@ -101,7 +101,7 @@ public class Character : MonoBehaviour
     private void SwitchNow()
     {
         hideObject.SetActive(false);
-        activeObejct.SetActive(true);
+        activeObject.SetActive(true);
         baltiMilk.SetActive(true);
         GameObject.FindObjectOfType<SecondLevel>().BackToCharacter();
         gameObject.SetActive(false);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CollisionDetector : MonoBehaviour
 {
     private bool moveUp;
-    private GameObject upCommingObject;
+    private GameObject upcomingObject;
 
     /// <summary>
     /// Stay fires on every physics step while inside, so the target is kept up to date.
@@ -12,7 +12,7 @@ public class CollisionDetector : MonoBehaviour
     {
         if (other.gameObject.name == "UpComing")
         {
-            upCommingObject = other.gameObject;
+            upcomingObject = other.gameObject;
             moveUp = true;
         }
     }
@@ -21,7 +21,7 @@ public class CollisionDetector : MonoBehaviour
     {
         if (other.gameObject.name == "UpComing")
         {
-            upCommingObject = null;
+            upcomingObject = null;
             moveUp = false;
         }
     }
@@ -30,12 +30,12 @@ public class CollisionDetector : MonoBehaviour
     private void Update()
     {
         if (moveUp)
-            if (upCommingObject)
+            if (upcomingObject)
             {
                 // The object rises at 10 units per second while its local Y is below 8.
-                if (upCommingObject.transform.localPosition.y >= 8f)
+                if (upcomingObject.transform.localPosition.y >= 8f)
                     return;
-                upCommingObject.transform.Translate(Vector3.up * 10 * Time.deltaTime);
+                upcomingObject.transform.Translate(Vector3.up * 10 * Time.deltaTime);
             }
     }
 }

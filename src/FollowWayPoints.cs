@@ -28,12 +28,12 @@ public class FollowWayPoints : MonoBehaviour
             return;
         // Distance is measured before moving, so a waypoint counts as reached on the step that
         // starts within reachDistance.
-        float Distance = Vector3.Distance(pathToFollow.paht_objs[currentWayPointID].position, transform.position);
+        float distance = Vector3.Distance(pathToFollow.paht_objs[currentWayPointID].position, transform.position);
         transform.position = Vector3.MoveTowards(transform.position, pathToFollow.paht_objs[currentWayPointID].position, Time.deltaTime * speed);
         var rotation = Quaternion.LookRotation(pathToFollow.paht_objs[currentWayPointID].position - transform.position);
         transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotationSpeed);
 
-        if (Distance <= reachDistance)
+        if (distance <= reachDistance)
         {
             currentWayPointID += 1;
         }

@@ -59,7 +59,7 @@ public class MilkTanker : MonoBehaviour {
                 GM.BlinkingScreen();
                 // The 1.5 second delay matches the blink, so the switch happens while the screen
                 // is covered.
-                Invoke("SwitchToMobileCran", 1.5f);
+                Invoke("SwitchToMobileCrane", 1.5f);
                 PB.Progress(100);
             }
             else if(Preferences.Instance.Level == 6)
@@ -89,7 +89,7 @@ public class MilkTanker : MonoBehaviour {
         Destroy(this.gameObject);
     }
 
-    void SwitchToMobileCran()
+    void SwitchToMobileCrane()
     {
         mobileCran.GetComponent<RCC_CarControllerV3>().canControl = true;
         activeObjects.SetActive(true);

@@ -46,7 +46,7 @@ public class MillkCarrier : MonoBehaviour {
                 other.gameObject.transform.GetChild(0).gameObject.GetComponent<bl_Hud>().Hide();
                 PB.Progress(100);
                 GM.BlinkingScreen();
-                Invoke("ChangePositoin", 1.5f);
+                Invoke("ChangePosition", 1.5f);
             }
         }
         else
@@ -71,7 +71,7 @@ public class MillkCarrier : MonoBehaviour {
         gameObject.transform.GetChild(0).gameObject.SetActive(false);
     }
 
-    void ChangePositoin()
+    void ChangePosition()
     {
         // count indexes milkBarrel before the increment and the position arrays after it; more
         // destinations than barrels would run past the end of milkBarrel.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Draws the path through the child transforms in the editor.
 /// </summary>
 public class WayPoints : MonoBehaviour {
-    Transform[] thaArray;
+    Transform[] childTransforms;
     public Color rayColor = Color.red;
     public List<Transform> paht_objs = new List<Transform>();
 
@@ -15,9 +15,9 @@ public class WayPoints : MonoBehaviour {
 
         // The list is rebuilt on every draw, so adding or reordering children shows at once; the
         // result includes this transform itself, which is filtered out.
-        thaArray = GetComponentsInChildren<Transform>();
+        childTransforms = GetComponentsInChildren<Transform>();
         paht_objs.Clear();
-        foreach (Transform path_obj in thaArray)
+        foreach (Transform path_obj in childTransforms)
         {
             if (path_obj != transform)
             {
@@ -32,8 +32,8 @@ public class WayPoints : MonoBehaviour {
             // A line links each point to the one before; the first point gets no sphere.
             if (i > 0)
             {
-                Vector3 previouslyVectorPosition = paht_objs[i - 1].position;
-                Gizmos.DrawLine(previouslyVectorPosition, thisVectorPosition);
+                Vector3 previousVectorPosition = paht_objs[i - 1].position;
+                Gizmos.DrawLine(previousVectorPosition, thisVectorPosition);
                 Gizmos.DrawWireSphere(thisVectorPosition, 0.3f);
             }
         }
