@@ -31,7 +31,7 @@ public class CranController : MonoBehaviour
     public Transform basePoint;
     private float angle;
 
-    private float yAxis = 9f;
+    private float ropeScaleY = 9f;
     public bool stop;
 
     public int DownUpStat;
@@ -96,22 +96,22 @@ public class CranController : MonoBehaviour
 
             if (DownUpStat == 1)
             {
-                // yAxis is the rope's Y scale. It starts at 9, stays between about 0.1 and 10.616,
-                // and changes by 0.05 per step.
-                if (yAxis <= -0.01f + 0.11f)
+                // The rope's Y scale starts at 9, stays between about 0.1 and 10.616, and changes by
+                // 0.05 per step.
+                if (ropeScaleY <= -0.01f + 0.11f)
                     return;
-                yAxis -= 0.05f;
-                var i = Mathf.Abs(0 - yAxis);
+                ropeScaleY -= 0.05f;
+                var i = Mathf.Abs(0 - ropeScaleY);
 
                 rope.transform.localScale = new Vector3(rope.transform.localScale.x, i, rope.transform.localScale.z);
             }
 
             if (DownUpStat == -1)
             {
-                if (yAxis >= 10.61559f)
+                if (ropeScaleY >= 10.61559f)
                     return;
-                yAxis += 0.05f;
-                var i = Mathf.Abs(0 - yAxis);
+                ropeScaleY += 0.05f;
+                var i = Mathf.Abs(0 - ropeScaleY);
                 rope.transform.localScale = new Vector3(rope.transform.localScale.x, i, rope.transform.localScale.z);
             }
         }

@@ -55,14 +55,14 @@ public class Hook : MonoBehaviour
             if (isPick)
             {
                 placingObject.transform.parent = null;
-                Transform tempPos = other.transform.GetChild(0).transform;
-                // tempPos is read at once, before the deferred Destroy removes the marker and its
-                // child.
+                Transform targetPos = other.transform.GetChild(0).transform;
+                // targetPos is read at once, before the deferred Destroy removes the marker and
+                // its child.
                 Destroy(other.gameObject);
                 GameObject placedObject = placingObject;
-                placingObject.transform.DOMove(tempPos.transform.position, 1f);
+                placingObject.transform.DOMove(targetPos.transform.position, 1f);
                 placingObject.transform.DOScale(1, 1);
-                placingObject.transform.DORotate(tempPos.transform.rotation.eulerAngles, 1).OnComplete(() =>
+                placingObject.transform.DORotate(targetPos.transform.rotation.eulerAngles, 1).OnComplete(() =>
                 {
                     // The collider comes back only after the 1 s rotate ends.
                     placedObject.GetComponent<BoxCollider>().enabled = true;

@@ -28,7 +28,7 @@ public class MobileTowerCrane : MonoBehaviour
     public GameObject extendPart2;
 
     public GameObject rope;
-    private float yAxis = 0.005611429f;
+    private float ropeScaleY = 0.005611429f;
     public GameObject hook;
     public Transform followPoint;
 
@@ -124,26 +124,26 @@ public class MobileTowerCrane : MonoBehaviour
                     }
                     break;
             }
-            // yAxis is the rope's y scale, kept between 0.005611429 and 0.008782783 in steps of
-            // 0.0001, about 32 steps end to end.
+            // The rope's y scale is kept between 0.005611429 and 0.008782783 in steps of 0.0001,
+            // about 32 steps end to end.
             if (DownUpStat == 1)
             {
                 // Returning here ends this step's FixedUpdate, but the earlier updates have
                 // already run.
-                if (yAxis <= 0.005611429f)
+                if (ropeScaleY <= 0.005611429f)
                     return;
 
-                yAxis -= 0.0001f;
-                float calc = Mathf.Abs(0 - yAxis);
+                ropeScaleY -= 0.0001f;
+                float calc = Mathf.Abs(0 - ropeScaleY);
                 rope.transform.localScale = new Vector3(rope.transform.localScale.x, calc, rope.transform.localScale.z);
             }
             if (DownUpStat == -1)
             {
-                if (yAxis >= 0.008782783f)
+                if (ropeScaleY >= 0.008782783f)
                     return;
 
-                yAxis += 0.0001f;
-                float calc = Mathf.Abs(0 - yAxis);
+                ropeScaleY += 0.0001f;
+                float calc = Mathf.Abs(0 - ropeScaleY);
                 rope.transform.localScale = new Vector3(rope.transform.localScale.x, calc, rope.transform.localScale.z);
             }
         }
