@@ -178,7 +178,7 @@ public class Character : MonoBehaviour
         trailer.transform.position = trailerPos.transform.position;
         trailer.transform.rotation = trailerPos.transform.rotation;
         GameObject.FindObjectOfType<bl_Hud>().Show();
-        GameObject.FindObjectOfType<bl_HudManager>().LocalPlayer = GameObject.FindGameObjectWithTag("MainCamera").gameObject.transform;
+        GameObject.FindObjectOfType<bl_HudManager>().LocalPlayer = GameObject.FindGameObjectWithTag("MainCamera").transform;
         controls.SetActive(false);
         Destroy(gameObject);
     }

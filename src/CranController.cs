@@ -101,9 +101,7 @@ public class CranController : MonoBehaviour
                 if (ropeScaleY <= -0.01f + 0.11f)
                     return;
                 ropeScaleY -= 0.05f;
-                var i = Mathf.Abs(0 - ropeScaleY);
-
-                rope.transform.localScale = new Vector3(rope.transform.localScale.x, i, rope.transform.localScale.z);
+                rope.transform.localScale = new Vector3(rope.transform.localScale.x, Mathf.Abs(ropeScaleY), rope.transform.localScale.z);
             }
 
             if (DownUpStat == -1)
@@ -111,8 +109,7 @@ public class CranController : MonoBehaviour
                 if (ropeScaleY >= 10.61559f)
                     return;
                 ropeScaleY += 0.05f;
-                var i = Mathf.Abs(0 - ropeScaleY);
-                rope.transform.localScale = new Vector3(rope.transform.localScale.x, i, rope.transform.localScale.z);
+                rope.transform.localScale = new Vector3(rope.transform.localScale.x, Mathf.Abs(ropeScaleY), rope.transform.localScale.z);
             }
         }
     }

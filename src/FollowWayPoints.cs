@@ -17,7 +17,7 @@ public class FollowWayPoints : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        last_position = transform.position; ;
+        last_position = transform.position;
     }
 
     // Update is called once per frame

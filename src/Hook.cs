@@ -39,12 +39,10 @@ public class Hook : MonoBehaviour
                 // Untagging keeps the load from being picked twice. Parenting makes it follow the
                 // hook, and the collider stays off while it is carried.
                 placingObject.tag = "Untagged";
-                placingObject.gameObject.transform.parent = gameObject.transform;
+                placingObject.transform.parent = gameObject.transform;
                 placingObject.GetComponent<BoxCollider>().enabled = false;
                 isPick = true;
-                placingObject.gameObject.transform.DOMove(pickObjectPos.transform.position, 0.5f).OnComplete(() =>
-                {
-                });
+                placingObject.transform.DOMove(pickObjectPos.transform.position, 0.5f);
             }
         }
             
@@ -55,7 +53,7 @@ public class Hook : MonoBehaviour
             if (isPick)
             {
                 placingObject.transform.parent = null;
-                Transform targetPos = other.transform.GetChild(0).transform;
+                Transform targetPos = other.transform.GetChild(0);
                 // targetPos is read at once, before the deferred Destroy removes the marker and
                 // its child.
                 Destroy(other.gameObject);

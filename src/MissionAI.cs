@@ -71,7 +71,7 @@ public class MissionAI : MonoBehaviour {
 
         // The panel slides in first; its text is filled from levelStory right after.
         ShowBriefening();
-        txtStory.text = levelStory.ToString(); 
+        txtStory.text = levelStory;
 	}
 
     public void HideBriefening()
@@ -88,7 +88,7 @@ public class MissionAI : MonoBehaviour {
         if(hud)
         {
             // The HUD manager is pointed at the main camera before the HUD is shown.
-            FindObjectOfType<bl_HudManager>().LocalPlayer = GameObject.FindGameObjectWithTag("MainCamera").gameObject.transform;
+            FindObjectOfType<bl_HudManager>().LocalPlayer = GameObject.FindGameObjectWithTag("MainCamera").transform;
             hud.Show();
             print("Calling");
         }

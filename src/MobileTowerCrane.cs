@@ -134,8 +134,7 @@ public class MobileTowerCrane : MonoBehaviour
                     return;
 
                 ropeScaleY -= 0.0001f;
-                float calc = Mathf.Abs(0 - ropeScaleY);
-                rope.transform.localScale = new Vector3(rope.transform.localScale.x, calc, rope.transform.localScale.z);
+                rope.transform.localScale = new Vector3(rope.transform.localScale.x, Mathf.Abs(ropeScaleY), rope.transform.localScale.z);
             }
             if (DownUpStat == -1)
             {
@@ -143,8 +142,7 @@ public class MobileTowerCrane : MonoBehaviour
                     return;
 
                 ropeScaleY += 0.0001f;
-                float calc = Mathf.Abs(0 - ropeScaleY);
-                rope.transform.localScale = new Vector3(rope.transform.localScale.x, calc, rope.transform.localScale.z);
+                rope.transform.localScale = new Vector3(rope.transform.localScale.x, Mathf.Abs(ropeScaleY), rope.transform.localScale.z);
             }
         }
     }

@@ -25,7 +25,7 @@ public class ProgressBar : MonoBehaviour
         totalObjects = FindObjectOfType<MissionAI>().taskToDo;
         currCount = 0;
         // Integer division; this is 0 at start because currCount is 0.
-        percentage = (currCount / totalObjects);
+        percentage = currCount / totalObjects;
         progressCount.text = percentage + "%";
         fillImage.fillAmount = percentage / 100;
     }
@@ -34,12 +34,12 @@ public class ProgressBar : MonoBehaviour
     {
         currCount += 1;
         // E.g. 2 of 4 tasks gives 50.
-        percentage = (((float)currCount) / ((float)totalObjects)) * 100;
+        percentage = (float)currCount / totalObjects * 100;
         progressCount.text = percentage.ToString();
 
         fillImage.DOFillAmount(percentage / 100, 2f).OnUpdate(() => 
         {
-            progressCount.text = ((int)(fillImage.fillAmount * 100)) + "%";
+            progressCount.text = (int)(fillImage.fillAmount * 100) + "%";
             // This check runs on every tween update; level complete is scheduled only once.
             if (percentage >= completeValue)
             {
