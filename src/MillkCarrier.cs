@@ -40,7 +40,7 @@ public class MillkCarrier : MonoBehaviour {
                 character = other.gameObject.transform.GetChild(1).gameObject;
                 // Unparenting the character keeps it in the scene after the destination is left
                 // behind.
-                other.gameObject.transform.GetChild(1).gameObject.transform.parent = null;
+                other.gameObject.transform.GetChild(1).parent = null;
                 // Heavy drag holds the carrier in place until WaitForCharacter lowers it to 0.1.
                 GetComponent<Rigidbody>().drag = 100;
                 other.gameObject.transform.GetChild(0).gameObject.GetComponent<bl_Hud>().Hide();
